@@ -214,6 +214,7 @@ namespace LibUtilities
                     typeof(System.Threading.Tasks.Task).Assembly,
                     typeof(LibUtilities.MethodInfo).Assembly,
                     typeof(System.Runtime.InteropServices.Marshal).Assembly,
+                    typeof(System.Windows.Forms.Form).Assembly,
                     typeof(EasyModbus.ModbusClient).Assembly //NuGetで取得したDLLのアセンブリクラスを入力しよう
                 );
 

@@ -1,0 +1,9 @@
+// Part of the LibreHardwareMonitorLib stand-in (see Computer.cs).
+namespace LibreHardwareMonitor.Hardware
+{
+    public enum SensorType
+    {
+        Load,
+        Temperature,
+    }
+}

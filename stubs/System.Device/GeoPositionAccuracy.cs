@@ -1,0 +1,8 @@
+// Part of the System.Device.Location stand-in (see GeoCoordinateWatcher.cs).
+namespace System.Device.Location
+{
+    public enum GeoPositionAccuracy
+    {
+        High,
+    }
+}
