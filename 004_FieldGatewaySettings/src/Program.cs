@@ -2,6 +2,7 @@ using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using FieldGatewaySettings.Services;
 using Microsoft.Extensions.Hosting.WindowsServices;
+using NLog;
 using NLog.Web;
 
 #pragma warning disable CA1416

@@ -7,7 +7,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace FieldGatewaySettings.Migrations
 {
     /// <inheritdoc />
-    public class RemoveCompareTypeFromValueConvertSetting : Migration
+    public partial class RemoveCompareTypeFromValueConvertSetting : Migration
     {
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)

@@ -1,0 +1,9 @@
+namespace FieldGatewaySettings.Data
+{
+    /// <summary>
+    /// アドレス空間XMLファイル
+    /// </summary>
+    public class AddressSpace : ImportFile
+    {
+    }
+}

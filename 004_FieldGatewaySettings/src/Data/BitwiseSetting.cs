@@ -1,0 +1,9 @@
+namespace FieldGatewaySettings.Data
+{
+    /// <summary>
+    /// ビット演算
+    /// </summary>
+    public class BitwiseSetting : Setting
+    {
+    }
+}

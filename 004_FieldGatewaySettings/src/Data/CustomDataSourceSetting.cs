@@ -1,0 +1,9 @@
+namespace FieldGatewaySettings.Data
+{
+    /// <summary>
+    /// 独自データソース
+    /// </summary>
+    public class CustomDataSourceSetting : Setting
+    {
+    }
+}

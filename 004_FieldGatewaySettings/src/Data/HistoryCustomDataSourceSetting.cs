@@ -1,0 +1,9 @@
+namespace FieldGatewaySettings.Data
+{
+    /// <summary>
+    /// 独自ヒストリデータソース
+    /// </summary>
+    public class HistoryCustomDataSourceSetting : Setting
+    {
+    }
+}
