@@ -93,7 +93,7 @@ namespace FieldGatewaySettings.Pages
         /// Get(Add)
         /// </summary>
         /// <param name="host">ホストアドレス</param>
-        public void OnGetAdd(string host)
+        public IActionResult OnGetAdd(string host)
         {
             var message = new HttpRequestMessage(HttpMethod.Get, "http://" + host + "/api/Gateway");
             var client = clientFactory.CreateClient();
@@ -124,14 +124,14 @@ namespace FieldGatewaySettings.Pages
                 logger.LogWarning(ex.Message);
             }
 
-            Redirect(Request.Scheme + "://" + Request.Host.ToString());
+            return Redirect(Request.Scheme + "://" + Request.Host.ToString());
         }
 
         /// <summary>
         /// Get(Remove)
         /// </summary>
         /// <param name="id">削除したいゲートウェイID</param>
-        public void OnGetRemove(int id)
+        public IActionResult OnGetRemove(int id)
         {
             var gatewaySetting = dbContext.GatewaySettings.FirstOrDefault(s => s.Id == id);
             if(gatewaySetting != null)
@@ -145,7 +145,7 @@ namespace FieldGatewaySettings.Pages
                 logger.LogInformation($"Gatewayを登録解除できませんでした。解除対象のGatewayが見つかりません。Id={id}");
             }
 
-            Redirect(Request.Scheme + "://" + Request.Host.ToString());
+            return Redirect(Request.Scheme + "://" + Request.Host.ToString());
         }
 
         /// <summary>
@@ -224,7 +224,7 @@ namespace FieldGatewaySettings.Pages
         /// <param name="logger">インスタンスを生成するクラスのロガー</param>
         /// <param name="setting">GatewaySetting</param>
         /// <returns>取得したGatewayの情報 or 取得できなかった場合は編集しようとしたGatewayの設定情報(EndPointの取得に成功した場合のみ反映)</returns>
-        static private MonitorGateway Get(
+        static internal MonitorGateway Get(
             ILogger logger, GatewaySetting setting, IWebHostEnvironment env, AppConfiguration configuration, IHttpClientFactory clientFactory, ApplicationDbContext dbContext)
         {
             // デフォルトは取得失敗
