@@ -61,11 +61,11 @@ namespace FieldGatewaySettings.Pages
             clientRejected = Path.Combine(Configuration.PkiDirectory, "rejected");
             clientRevoke = Path.Combine(Configuration.PkiDirectory, "crl");
             ownDir = Path.Combine(Configuration.PkiDirectory, "own");
-            userTrusted = Path.Combine(Configuration.PkiDirectory, "users\\trusted");
-            userRejected = Path.Combine(Configuration.PkiDirectory, "users\\rejected");
-            userRevoke = Path.Combine(Configuration.PkiDirectory, "users\\crl");
-            caTrusted = Path.Combine(Configuration.PkiDirectory, "issuer\\certs");
-            caRevoke = Path.Combine(Configuration.PkiDirectory, "issuer\\crl");
+            userTrusted = Path.Combine(Configuration.PkiDirectory, "users", "trusted");
+            userRejected = Path.Combine(Configuration.PkiDirectory, "users", "rejected");
+            userRevoke = Path.Combine(Configuration.PkiDirectory, "users", "crl");
+            caTrusted = Path.Combine(Configuration.PkiDirectory, "issuer", "certs");
+            caRevoke = Path.Combine(Configuration.PkiDirectory, "issuer", "crl");
 
             etGrid = new AgGrid<GatewaySettingsModel, ExternalToolSetting>(logger, dbContext, this, "");
         }
@@ -219,7 +219,7 @@ namespace FieldGatewaySettings.Pages
             string zipName = "FieldGatewaySettingsLogs.zip";
             var logPath = Path.Combine(env.ContentRootPath, Configuration.GatewaySettingsLogDirectory);
             var tmpDirPath = Path.Combine(env.ContentRootPath, "GatewaySettingsLogs");
-            var zipFilePath = tmpDirPath + "\\" + zipName;
+            var zipFilePath = Path.Combine(tmpDirPath, zipName);
 
             // 一時フォルダの作成
             if (Directory.Exists(tmpDirPath))
@@ -302,7 +302,7 @@ namespace FieldGatewaySettings.Pages
             string zipName = "FieldGatewayLogs.zip";
             var logPath = Configuration.GatewayLogDirectory;
             var tmpDirPath = Path.Combine(env.ContentRootPath, "Gatewaylogs");
-            var zipFilePath = tmpDirPath + "\\" + zipName;
+            var zipFilePath = Path.Combine(tmpDirPath, zipName);
 
             // 一時フォルダの作成
             if (Directory.Exists(tmpDirPath))
