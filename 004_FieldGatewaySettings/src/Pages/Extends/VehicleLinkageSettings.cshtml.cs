@@ -211,10 +211,9 @@ namespace FieldGatewaySettings.Pages.Extends
         public IActionResult OnPostNodeIdStageFile()
         {
 
-            // The check runs before the new file is counted, so a table that already holds 32
-            // entries still accepts one more upload. Uploads that overwrite an existing name are
-            // refused in the same way once the count is over 32.
-            if (DbContext.VehicleLinkageSettings_NodeIdStageFilesSettings.Count() > 32)
+            // The files other than the uploaded name are counted, so a 33rd file is refused and a
+            // file that overwrites one of 32 is still taken.
+            if (DbContext.VehicleLinkageSettings_NodeIdStageFilesSettings.Count(s => s.FileName != NodeIdStageFile.FileName) >= 32)
             {
                 TempData["NodeIdStageFileMessge"] = "NodeId-Stage対応表の最大登録数は32です。";
                 Logger.LogInformation("NodeId-Stage対応表の最大登録数は32です。", Array.Empty<object>());
@@ -503,7 +502,7 @@ namespace FieldGatewaySettings.Pages.Extends
             // ダウンロードを作る場所
             string newFileDirectory = Path.Combine(env.ContentRootPath, "VehicleLinkageLogs");
             // zipファイルの場所
-            string zipFileFullPath = $@"{newFileDirectory}" + "\\" + zipFileName;
+            string zipFileFullPath = Path.Combine(newFileDirectory, zipFileName);
 
             // 一緒にダウンロードディレクトリとダウンロードファイルを消す
             if (Directory.Exists(newFileDirectory))
@@ -675,9 +674,7 @@ namespace FieldGatewaySettings.Pages.Extends
 
             // ドロップゾーンに表示するためのファイル情報
             var fileName = info.Name.Replace(@"TrackingFile_", string.Empty);
-            // This path drops the "TrackingFile_" prefix, so it points to a name that this class
-            // never writes. Generate reads LastWriteTime from that path.
-            var fullPath = Path.Combine(Configuration.ExVehicleLinkageDirectory, fileName);
+            var fullPath = Path.Combine(Configuration.ExVehicleLinkageDirectory, info.Name);
             FileInfo fileInfo = new FileInfo(fullPath);
             CsvMappingFile csvMappingFile = new CsvMappingFile()
             {
