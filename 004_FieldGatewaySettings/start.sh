@@ -15,4 +15,15 @@ ln -sfn "$src/../../stubs/PowerShell/powershell.sh" "$host/bin/C:\Windows\System
 export PATH="$host/bin:$PATH" POWERSHELL_HOST_DIR="$host"
 # --- end of the PowerShell stand-in ---
 
+# --- FieldGateway and taskkill.exe stand-ins (stubs/FieldGateway, stubs/taskkill) ---
+# The console starts the stand-in gateway, which inherits the database and request folder from
+# this environment (absolute, as its working folder is its own); taskkill.exe is found on PATH.
+stubs="$(cd "$src/../../stubs" && pwd)"
+dotnet build "$stubs/FieldGateway" -nologo -v quiet
+export PATH="$stubs/taskkill:$PATH"
+export AppConfiguration__GatewayPath="$stubs/FieldGateway/bin/Debug/net10.0/FieldGateway"
+export ConnectionStrings__DefaultConnection="Data Source=$src/FieldGatewaySettings.db"
+export AppConfiguration__RequestDirectory="$src/App_Data/request"
+# --- end of the FieldGateway and taskkill.exe stand-ins ---
+
 exec dotnet run
