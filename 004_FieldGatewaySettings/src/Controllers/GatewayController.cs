@@ -1,5 +1,7 @@
 using FieldGatewaySettings.Data;
 using FieldGatewaySettings.Pages;
+using FieldGatewaySettings.Services;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 
@@ -17,14 +19,16 @@ namespace FieldGatewaySettings.Controllers
         private readonly ApplicationDbContext dbContext;
         private readonly IHttpClientFactory clientFactory;
         private readonly AppConfiguration configuration;
+        private readonly IGatewayTaskQueue taskQueue;
 
-        public GatewayController(ILogger<GatewayController> logger, ApplicationDbContext dbContext, IWebHostEnvironment env, IHttpClientFactory clientFactory, IOptions<AppConfiguration> options)
+        public GatewayController(ILogger<GatewayController> logger, ApplicationDbContext dbContext, IWebHostEnvironment env, IHttpClientFactory clientFactory, IOptions<AppConfiguration> options, IGatewayTaskQueue taskQueue)
         {
             this.logger = logger;
             this.env = env;
             this.dbContext = dbContext;
             this.clientFactory = clientFactory;
             this.configuration = options.Value;
+            this.taskQueue = taskQueue;
         }
 
         /// <summary>
@@ -53,6 +57,30 @@ namespace FieldGatewaySettings.Controllers
                 return NotFound();
             }
             return IndexModel.Get(logger, setting, env, configuration, clientFactory, dbContext);
+        }
+
+        /// <summary>
+        /// このPCのGatewayを開始し、開始処理の完了後にIndexページへ戻ります。
+        /// </summary>
+        [HttpPost("Start")]
+        [Authorize(Roles = "Administrator")]
+        [ValidateAntiForgeryToken]
+        public IActionResult Start()
+        {
+            taskQueue.Start();
+            return RedirectToPage("/Index");
+        }
+
+        /// <summary>
+        /// このPCのGatewayを停止し、停止処理の完了後にIndexページへ戻ります。
+        /// </summary>
+        [HttpPost("Stop")]
+        [Authorize(Roles = "Administrator")]
+        [ValidateAntiForgeryToken]
+        public IActionResult Stop()
+        {
+            taskQueue.Stop();
+            return RedirectToPage("/Index");
         }
     }
 }
