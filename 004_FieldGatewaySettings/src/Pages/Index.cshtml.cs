@@ -241,7 +241,7 @@ namespace FieldGatewaySettings.Pages
                 monitor.EndPoint = setting.EndPoint;
 
                 // Gatewayの停止中および稼働中を確認
-                var stop_request_filepath = env.MapContentRootPath($@"{configuration.RequestDirectory}\gateway.stop.req");
+                var stop_request_filepath = env.MapContentRootPath(Path.Combine(configuration.RequestDirectory, "gateway.stop.req"));
                 if (System.IO.File.Exists(stop_request_filepath))
                 {
                     monitor.Status = "停止要求中";
