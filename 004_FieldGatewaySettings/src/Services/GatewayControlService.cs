@@ -620,6 +620,12 @@ public class GatewayControlService : BackgroundService
     {
         lock (@lock)
         {
+            // A tick that was already waiting for the lock when a stop turned the timer off must
+            // not restart the gateway that the stop has just ended.
+            if (!((Timer)sender).Enabled)
+            {
+                return;
+            }
             // Separate try blocks, so a gateway failure does not skip the tool checks.
             try
             {
