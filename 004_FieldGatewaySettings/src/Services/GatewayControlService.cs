@@ -606,6 +606,9 @@ public class GatewayControlService : BackgroundService
             // If Start throws here, the new entry is already in exProcess. The next tick's
             // HasExited then throws, and the error is caught by the 8003 handler.
             proc.Start();
+            // Read at once, as after the first start: once a tool has exited, ProcessName throws
+            // unless it was read before, and the checks above and the stop work read it.
+            logger.LogInformation("外部プロセスを再起動しました。名前：" + proc.ProcessName);
             proc.BeginOutputReadLine();
             proc.BeginErrorReadLine();
         }
