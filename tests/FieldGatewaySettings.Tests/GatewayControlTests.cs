@@ -16,6 +16,11 @@ public class GatewayControlTests : IDisposable
 {
     private const int Port = 48417;
 
+    /// <summary>
+    /// External tools, named without an extension: their logger is found by their process name.
+    /// </summary>
+    private static readonly string[] Tools = { "exttool", "silenttool" };
+
     private static readonly DirectoryInfo Output = new DirectoryInfo(AppContext.BaseDirectory);
 
     private static readonly string Stubs = Path.Combine(Output.Parent!.Parent!.Parent!.Parent!.Parent!.FullName, "stubs");
@@ -50,7 +55,7 @@ public class GatewayControlTests : IDisposable
         }
         finally
         {
-            foreach (var process in Gateways().Concat(Process.GetProcessesByName("exttool")))
+            foreach (var process in Gateways().Concat(Tools.SelectMany(Process.GetProcessesByName)))
             {
                 process.Kill(true);
             }
@@ -99,24 +104,24 @@ public class GatewayControlTests : IDisposable
     }
 
     [Fact]
-    public void AnExternalToolIsLoggedAndRestartedAfterANonZeroExitOnly()
+    public void ExternalToolsAreLoggedAndRestartedAfterANonZeroExitOnly()
     {
-        var tool = Path.Combine(console.Root, "exttool");
-        File.WriteAllText(tool, "#!/bin/sh\necho \"run $$\"\nsleep 0.5\nexit $(cat exitcode)\n");
-        File.SetUnixFileMode(tool, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
         var exitCode = Path.Combine(console.Root, "exitcode");
         File.WriteAllText(exitCode, "3");
-        console.Change(db => db.ExternalToolSettings.Add(new ExternalToolSetting { FilePath = tool }));
+        // The second says nothing, so that only the watchdog reads its name, once it has ended.
+        console.Change(db => db.ExternalToolSettings.AddRange(
+            Tool(Tools[0], "echo \"run $$\"\nsleep 0.5"),
+            Tool(Tools[1], "echo $$ >> silentruns\nsleep 0.2")));
 
         Handled(queue.Start);
-        WaitFor(() => Runs().Distinct().Count() >= 2);
+        WaitFor(() => Runs().Distinct().Count() >= 2 && SilentRuns() >= 3);
 
         File.WriteAllText(exitCode, "0");
         Thread.Sleep(2000);
-        var runs = Runs().Length;
+        var runs = Runs().Length + SilentRuns();
         Thread.Sleep(1500);
-        Assert.Equal(runs, Runs().Length);
-        Assert.Empty(Process.GetProcessesByName("exttool"));
+        Assert.Equal(runs, Runs().Length + SilentRuns());
+        Assert.Empty(Tools.SelectMany(Process.GetProcessesByName));
     }
 
     [Fact]
@@ -130,12 +135,26 @@ public class GatewayControlTests : IDisposable
         Assert.Single(Gateways());
     }
 
+    private ExternalToolSetting Tool(string name, string lines)
+    {
+        var file = Path.Combine(console.Root, name);
+        File.WriteAllText(file, "#!/bin/sh\n" + lines + "\nexit $(cat exitcode)\n");
+        File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        return new ExternalToolSetting { FilePath = file };
+    }
+
+    private int SilentRuns()
+    {
+        var runs = Path.Combine(console.Root, "silentruns");
+        return File.Exists(runs) ? File.ReadAllLines(runs).Length : 0;
+    }
+
     /// <summary>
-    /// The "run pid" lines of the external tool's own log.
+    /// The "run pid" lines of the first tool's own log.
     /// </summary>
     private string[] Runs()
     {
-        var log = Path.Combine(console.Paths.GatewaySettingsLogDirectory, "exttool.log");
+        var log = Path.Combine(console.Paths.GatewaySettingsLogDirectory, Tools[0] + ".log");
         if (!File.Exists(log))
         {
             return Array.Empty<string>();
