@@ -64,7 +64,6 @@ namespace FieldGatewaySettings.Controllers
         /// </summary>
         [HttpPost("Start")]
         [Authorize(Roles = "Administrator")]
-        [ValidateAntiForgeryToken]
         public IActionResult Start()
         {
             taskQueue.Start();
@@ -76,7 +75,6 @@ namespace FieldGatewaySettings.Controllers
         /// </summary>
         [HttpPost("Stop")]
         [Authorize(Roles = "Administrator")]
-        [ValidateAntiForgeryToken]
         public IActionResult Stop()
         {
             taskQueue.Stop();
