@@ -151,3 +151,67 @@ function SettingsGrid(options) {
     }
     grid.call('Data');
 }
+
+// Lists a page's imported files (JSON rows with fileName, register and generate) in a table,
+// each with a check box, 上へ, 下へ and 削除, and deletes the checked files with a button. The
+// handlers keep their message in TempData, so the page is loaded again after each change.
+//
+// options:
+//   table     id of the table (its rows are added to its tbody)
+//   list      handler that answers with the files
+//   update    handler that moves a file (overIndex, filename)
+//   remove    handler that deletes files (filename, comma-separated)
+//   selected  id of the button that deletes the checked files
+function ImportFileList(options) {
+    'use strict';
+    function run(handler, params) {
+        fetch('?handler=' + handler + '&' + new URLSearchParams(params), { credentials: 'same-origin' })
+            .then(function (response) {
+                if (!response.ok) {
+                    throw new Error(response.status + ' ' + response.statusText);
+                }
+                window.location.reload();
+            })
+            .catch(function (error) { window.alert(error.message); });
+    }
+
+    function button(cell, text, handler, params) {
+        var node = document.createElement('button');
+        node.type = 'button';
+        node.textContent = text;
+        node.addEventListener('click', function () { run(handler, params); });
+        cell.appendChild(node);
+    }
+
+    var table = document.getElementById(options.table);
+    fetch('?handler=' + options.list, { credentials: 'same-origin' })
+        .then(function (response) { return response.json(); })
+        .then(function (files) {
+            files.forEach(function (file, index) {
+                var row = table.tBodies[0].insertRow();
+                var check = document.createElement('input');
+                check.type = 'checkbox';
+                check.className = 'select';
+                check.value = file.fileName;
+                row.insertCell().appendChild(check);
+                row.insertCell().textContent = file.fileName;
+                row.insertCell().textContent = new Date(file.register).toLocaleString();
+                row.insertCell().textContent = new Date(file.generate).toLocaleString();
+                var actions = row.insertCell();
+                // overIndex is the position among the other files.
+                if (index > 0) {
+                    button(actions, '上へ', options.update, { overIndex: index - 1, filename: file.fileName });
+                }
+                if (index < files.length - 1) {
+                    button(actions, '下へ', options.update, { overIndex: index + 1, filename: file.fileName });
+                }
+                button(actions, '削除', options.remove, { filename: file.fileName });
+            });
+        });
+    document.getElementById(options.selected).addEventListener('click', function () {
+        var names = Array.prototype.map.call(table.querySelectorAll('input.select:checked'), function (c) { return c.value; });
+        if (names.length > 0) {
+            run(options.remove, { filename: names.join(',') });
+        }
+    });
+}
