@@ -16,10 +16,7 @@ public class GatewayControlTests : IDisposable
 {
     private const int Port = 48417;
 
-    /// <summary>
-    /// External tools, named without an extension: their logger is found by their process name.
-    /// </summary>
-    private static readonly string[] Tools = { "exttool", "silenttool" };
+    private const string Tool = "exttool";
 
     private static readonly DirectoryInfo Output = new DirectoryInfo(AppContext.BaseDirectory);
 
@@ -55,7 +52,7 @@ public class GatewayControlTests : IDisposable
         }
         finally
         {
-            foreach (var process in Gateways().Concat(Tools.SelectMany(Process.GetProcessesByName)))
+            foreach (var process in Gateways().Concat(Process.GetProcessesByName(Tool)))
             {
                 process.Kill(true);
             }
@@ -108,20 +105,22 @@ public class GatewayControlTests : IDisposable
     {
         var exitCode = Path.Combine(console.Root, "exitcode");
         File.WriteAllText(exitCode, "3");
-        // The second says nothing, so that only the watchdog reads its name, once it has ended.
-        console.Change(db => db.ExternalToolSettings.AddRange(
-            Tool(Tools[0], "echo \"run $$\"\nsleep 0.5"),
-            Tool(Tools[1], "echo $$ >> silentruns\nsleep 0.2")));
+        // The tool ends at once, before anything could read its process name.
+        var file = Path.Combine(console.Root, Tool);
+        File.WriteAllText(file, "#!/bin/sh\necho \"run $$\"\nread code < exitcode\nexit $code\n");
+        File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        console.Change(db => db.ExternalToolSettings.Add(new ExternalToolSetting { FilePath = file }));
 
         Handled(queue.Start);
-        WaitFor(() => Runs().Distinct().Count() >= 2 && SilentRuns() >= 3);
+        WaitFor(() => Runs().Distinct().Count() >= 5);
 
         File.WriteAllText(exitCode, "0");
         Thread.Sleep(2000);
-        var runs = Runs().Length + SilentRuns();
+        var runs = Runs().Length;
         Thread.Sleep(1500);
-        Assert.Equal(runs, Runs().Length + SilentRuns());
-        Assert.Empty(Tools.SelectMany(Process.GetProcessesByName));
+        Assert.Equal(runs, Runs().Length);
+        Assert.Empty(Process.GetProcessesByName(Tool));
+        Handled(queue.Stop);
     }
 
     [Fact]
@@ -135,26 +134,12 @@ public class GatewayControlTests : IDisposable
         Assert.Single(Gateways());
     }
 
-    private ExternalToolSetting Tool(string name, string lines)
-    {
-        var file = Path.Combine(console.Root, name);
-        File.WriteAllText(file, "#!/bin/sh\n" + lines + "\nexit $(cat exitcode)\n");
-        File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        return new ExternalToolSetting { FilePath = file };
-    }
-
-    private int SilentRuns()
-    {
-        var runs = Path.Combine(console.Root, "silentruns");
-        return File.Exists(runs) ? File.ReadAllLines(runs).Length : 0;
-    }
-
     /// <summary>
-    /// The "run pid" lines of the first tool's own log.
+    /// The "run pid" lines of the tool's own log.
     /// </summary>
     private string[] Runs()
     {
-        var log = Path.Combine(console.Paths.GatewaySettingsLogDirectory, Tools[0] + ".log");
+        var log = Path.Combine(console.Paths.GatewaySettingsLogDirectory, Tool + ".log");
         if (!File.Exists(log))
         {
             return Array.Empty<string>();

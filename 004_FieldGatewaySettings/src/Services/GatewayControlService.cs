@@ -44,8 +44,8 @@ public class GatewayControlService : BackgroundService
     private static List<Process> exProcess = new();
 
     /// <summary>
-    /// Keyed by file name without extension, which must match Process.ProcessName so output lines
-    /// find their logger.
+    /// Keyed by file name without extension; output lines find their logger by the same name made
+    /// from the tool's StartInfo.FileName.
     /// </summary>
     private static Dictionary<string, Logger> exLoggers = new Dictionary<string, Logger>();
 
@@ -470,7 +470,7 @@ public class GatewayControlService : BackgroundService
                 // could fill and block the tool.
                 proc.BeginOutputReadLine();
                 proc.BeginErrorReadLine();
-                logger.LogInformation("外部プロセスを起動しました。名前：" + proc.ProcessName);
+                logger.LogInformation("外部プロセスを起動しました。名前：" + Path.GetFileNameWithoutExtension(proc.StartInfo.FileName));
             }
         }
     }
@@ -486,9 +486,8 @@ public class GatewayControlService : BackgroundService
         if (!String.IsNullOrEmpty(message))
         {
             Logger logger;
-            // Looks up by the live process name, which has to match the key made from the file
-            // path.
-            if (exLoggers.TryGetValue(((Process)sender).ProcessName, out logger))
+            // Looks up by the name made from the tool's file path, as the key was made.
+            if (exLoggers.TryGetValue(Path.GetFileNameWithoutExtension(((Process)sender).StartInfo.FileName), out logger))
             {
                 logger.Debug(message);
             }
@@ -508,7 +507,7 @@ public class GatewayControlService : BackgroundService
         // for them until the next start.
         foreach (var proc in exProcess)
         {
-            var processName=proc.ProcessName;
+            var processName=Path.GetFileNameWithoutExtension(proc.StartInfo.FileName);
             proc.EnableRaisingEvents = false;
             proc.OutputDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
             proc.ErrorDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
@@ -559,7 +558,7 @@ public class GatewayControlService : BackgroundService
                 {//プロセスが異常の場合は再起動する
                     abnormalExProcess.Add(process);
                     logger.LogWarning("外部プロセスのダウンを検知しました。再起動します... ExitCode:" + process.ExitCode.ToString());
-                    eventLogWriter.Warning(7103, "External process crash detected: " + process.ProcessName + " exitCode=" + process.ExitCode.ToString());
+                    eventLogWriter.Warning(7103, "External process crash detected: " + Path.GetFileNameWithoutExtension(process.StartInfo.FileName) + " exitCode=" + process.ExitCode.ToString());
                 }
             }
         }
@@ -571,8 +570,8 @@ public class GatewayControlService : BackgroundService
             process.OutputDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
             process.ErrorDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
             exProcess.Remove(process);
-            exLoggers.Remove(process.ProcessName);
-            logger.LogInformation(process.ProcessName + "は正常終了しています。監視対象から外します。");
+            exLoggers.Remove(Path.GetFileNameWithoutExtension(process.StartInfo.FileName));
+            logger.LogInformation(Path.GetFileNameWithoutExtension(process.StartInfo.FileName) + "は正常終了しています。監視対象から外します。");
         }
         foreach (var process in abnormalExProcess)
         {
@@ -585,7 +584,7 @@ public class GatewayControlService : BackgroundService
             //再起動対応
             var proc = new Process();
             // The restart copies the old StartInfo, so settings changed since the first start are
-            // not picked up. exLoggers keeps its old entry, which still matches the process name.
+            // not picked up. exLoggers keeps its old entry, which still matches the file name.
             proc.StartInfo.FileName = process.StartInfo.FileName;
             proc.StartInfo.WorkingDirectory = process.StartInfo.WorkingDirectory;
             proc.StartInfo.CreateNoWindow = true;
@@ -606,9 +605,7 @@ public class GatewayControlService : BackgroundService
             // If Start throws here, the new entry is already in exProcess. The next tick's
             // HasExited then throws, and the error is caught by the 8003 handler.
             proc.Start();
-            // Read at once, as after the first start: once a tool has exited, ProcessName throws
-            // unless it was read before, and the checks above and the stop work read it.
-            logger.LogInformation("外部プロセスを再起動しました。名前：" + proc.ProcessName);
+            logger.LogInformation("外部プロセスを再起動しました。名前：" + Path.GetFileNameWithoutExtension(proc.StartInfo.FileName));
             proc.BeginOutputReadLine();
             proc.BeginErrorReadLine();
         }
