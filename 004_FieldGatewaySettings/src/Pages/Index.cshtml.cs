@@ -280,7 +280,11 @@ namespace FieldGatewaySettings.Pages
                         setting.Description = gatewayMonitor.Description;
                         setting.EndPoint = gatewayMonitor.EndPoint;
 
-                        dbContext.SaveChanges();
+                        // The gateways are read in parallel on one context, which takes one save at a time.
+                        lock (dbContext)
+                        {
+                            dbContext.SaveChanges();
+                        }
 
                         monitor.Host = setting.Host;
                         monitor.Name = gatewayMonitor.Name;
