@@ -11,7 +11,13 @@
 //   csv         { handler, field }: the CSV import handler and its form field (ImportCsv, ImportCsvFile)
 //   choices     { field: handler }: a choice list offered while the field is edited
 //   deleteRange true to offer deleting the selected rows
+//   fixedRows   true when the page serves no adding or deleting of rows: cells and CSV import only
+//   columns     the fields shown, where a page's rows hold fields that its grid does not edit
 //   changed     function (grid, id, field, value) called after a cell was updated
+//
+// The grids of one page make their calls one after another: each answer rewrites the TempData
+// cookie with what its own request read, so overlapping calls would store again a message that
+// another call has already shown.
 function SettingsGrid(options) {
     'use strict';
     var page = options.page || window.location.pathname;
@@ -57,10 +63,14 @@ function SettingsGrid(options) {
 
     // Runs a handler that answers with the grid's rows, then shows the rows and the messages.
     grid.call = function (handler, params) {
-        return get(handler + suffix, params)
-            .then(render)
-            .catch(function (error) { window.alert(error.message); })
-            .then(grid.loadMessages);
+        var call = SettingsGrid.calls.then(function () {
+            return get(handler + suffix, params)
+                .then(render)
+                .catch(function (error) { window.alert(error.message); })
+                .then(grid.loadMessages);
+        });
+        SettingsGrid.calls = call.catch(function () { });
+        return call;
     };
 
     grid.fillChoices = function (id, field, list) {
@@ -95,21 +105,25 @@ function SettingsGrid(options) {
 
     function render(rows) {
         if (rows.length > 0) {
-            columns = Object.keys(rows[0]).filter(function (key) { return key !== 'id'; });
+            columns = options.columns || Object.keys(rows[0]).filter(function (key) { return key !== 'id'; });
         }
         var head = [element('th', { textContent: 'id' })].concat(columns.map(function (c) { return element('th', { textContent: c }); }));
         if (options.deleteRange) {
             head.unshift(element('th'));
         }
-        head.push(element('th'));
+        if (!options.fixedRows) {
+            head.push(element('th'));
+        }
         var body = rows.map(function (row) {
             var cells = [element('td', { textContent: row.id })].concat(columns.map(function (c) { return cell(row, c); }));
             if (options.deleteRange) {
                 cells.unshift(element('td', {}, [element('input', { type: 'checkbox', value: row.id, className: 'select' })]));
             }
-            var remove = element('button', { type: 'button', textContent: '削除' });
-            remove.addEventListener('click', function () { grid.call('Delete', { id: row.id }); });
-            cells.push(element('td', {}, [remove]));
+            if (!options.fixedRows) {
+                var remove = element('button', { type: 'button', textContent: '削除' });
+                remove.addEventListener('click', function () { grid.call('Delete', { id: row.id }); });
+                cells.push(element('td', {}, [remove]));
+            }
             return element('tr', {}, cells);
         });
         var table = root.querySelector('table');
@@ -124,7 +138,7 @@ function SettingsGrid(options) {
         return node;
     }
 
-    var toolbar = [
+    var toolbar = options.fixedRows ? [] : [
         button('行を追加', function () { grid.call('Create'); }),
         button('すべて削除', function () {
             if (window.confirm('すべての行を削除しますか？')) {
@@ -151,6 +165,7 @@ function SettingsGrid(options) {
     }
     grid.call('Data');
 }
+SettingsGrid.calls = Promise.resolve();
 
 // Lists a page's imported files (JSON rows with fileName, register and generate) in a table,
 // each with a check box, 上へ, 下へ and 削除, and deletes the checked files with a button. The
