@@ -44,8 +44,7 @@ public class GatewayControlService : BackgroundService
     private static List<Process> exProcess = new();
 
     /// <summary>
-    /// Keyed by file name without extension; output lines find their logger by the same name made
-    /// from the tool's StartInfo.FileName.
+    /// Keyed by file name without extension (ToolName), by which output lines find their logger.
     /// </summary>
     private static Dictionary<string, Logger> exLoggers = new Dictionary<string, Logger>();
 
@@ -470,9 +469,18 @@ public class GatewayControlService : BackgroundService
                 // could fill and block the tool.
                 proc.BeginOutputReadLine();
                 proc.BeginErrorReadLine();
-                logger.LogInformation("外部プロセスを起動しました。名前：" + Path.GetFileNameWithoutExtension(proc.StartInfo.FileName));
+                logger.LogInformation("外部プロセスを起動しました。名前：" + ToolName(proc));
             }
         }
+    }
+
+    /// <summary>
+    /// The key of a tool's logger, made from its file path as at the start: the process name cannot
+    /// be read once the tool has exited.
+    /// </summary>
+    private static string ToolName(Process process)
+    {
+        return Path.GetFileNameWithoutExtension(process.StartInfo.FileName);
     }
 
     /// <summary>
@@ -486,8 +494,7 @@ public class GatewayControlService : BackgroundService
         if (!String.IsNullOrEmpty(message))
         {
             Logger logger;
-            // Looks up by the name made from the tool's file path, as the key was made.
-            if (exLoggers.TryGetValue(Path.GetFileNameWithoutExtension(((Process)sender).StartInfo.FileName), out logger))
+            if (exLoggers.TryGetValue(ToolName((Process)sender), out logger))
             {
                 logger.Debug(message);
             }
@@ -507,7 +514,7 @@ public class GatewayControlService : BackgroundService
         // for them until the next start.
         foreach (var proc in exProcess)
         {
-            var processName=Path.GetFileNameWithoutExtension(proc.StartInfo.FileName);
+            var processName=ToolName(proc);
             proc.EnableRaisingEvents = false;
             proc.OutputDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
             proc.ErrorDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
@@ -558,7 +565,7 @@ public class GatewayControlService : BackgroundService
                 {//プロセスが異常の場合は再起動する
                     abnormalExProcess.Add(process);
                     logger.LogWarning("外部プロセスのダウンを検知しました。再起動します... ExitCode:" + process.ExitCode.ToString());
-                    eventLogWriter.Warning(7103, "External process crash detected: " + Path.GetFileNameWithoutExtension(process.StartInfo.FileName) + " exitCode=" + process.ExitCode.ToString());
+                    eventLogWriter.Warning(7103, "External process crash detected: " + ToolName(process) + " exitCode=" + process.ExitCode.ToString());
                 }
             }
         }
@@ -570,8 +577,8 @@ public class GatewayControlService : BackgroundService
             process.OutputDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
             process.ErrorDataReceived -= new DataReceivedEventHandler(Proc_OutputDataReceived);
             exProcess.Remove(process);
-            exLoggers.Remove(Path.GetFileNameWithoutExtension(process.StartInfo.FileName));
-            logger.LogInformation(Path.GetFileNameWithoutExtension(process.StartInfo.FileName) + "は正常終了しています。監視対象から外します。");
+            exLoggers.Remove(ToolName(process));
+            logger.LogInformation(ToolName(process) + "は正常終了しています。監視対象から外します。");
         }
         foreach (var process in abnormalExProcess)
         {
@@ -605,7 +612,7 @@ public class GatewayControlService : BackgroundService
             // If Start throws here, the new entry is already in exProcess. The next tick's
             // HasExited then throws, and the error is caught by the 8003 handler.
             proc.Start();
-            logger.LogInformation("外部プロセスを再起動しました。名前：" + Path.GetFileNameWithoutExtension(proc.StartInfo.FileName));
+            logger.LogInformation("外部プロセスを再起動しました。名前：" + ToolName(proc));
             proc.BeginOutputReadLine();
             proc.BeginErrorReadLine();
         }
