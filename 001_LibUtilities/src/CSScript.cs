@@ -59,6 +59,7 @@ namespace LibUtilities
                 // Result blocks until the script finishes. Any compile or runtime error surfaces
                 // as an AggregateException and is logged in the catch below.
                 var source = script.RunAsync(scriptGrobal).Result;
+                outputs = scriptGrobal.outputs;
                 // Read treats a script result of -1 as failure and returns null. The cast needs a
                 // boxed int, so a script that returns null or any other type throws here and also
                 // ends up as null.
@@ -80,6 +81,7 @@ namespace LibUtilities
                 scriptGrobal.executeMethod = "write";
                 //スクリプト情報に書き込む
                 var source = script.RunAsync(scriptGrobal).Result;
+                outputs = scriptGrobal.outputs;
                 //スクリプトからの戻り値を返却
                 return source.ReturnValue;
             }
@@ -100,6 +102,7 @@ namespace LibUtilities
                 scriptGrobal.methodInfo = methodInfo;
                 //スクリプト情報に書き込む
                 var source = script.RunAsync(scriptGrobal).Result;
+                outputArguments = scriptGrobal.outputArguments;
                 //スクリプトからの戻り値を返却
                 return source.ReturnValue;
             }
@@ -118,6 +121,7 @@ namespace LibUtilities
                 scriptGrobal.historicalOutputs = historicalOutputs;
                 scriptGrobal.executeMethod = "historicalRead";
                 var source = script.RunAsync(scriptGrobal).Result;
+                historicalOutputs = scriptGrobal.historicalOutputs;
                 // Same -1 rule as Read. The script must return an int.
                 return (int)source.ReturnValue != -1 ? source.ReturnValue : null;
             }
@@ -136,6 +140,7 @@ namespace LibUtilities
                 scriptGrobal.historicalOutputs = historicalOutputs;
                 scriptGrobal.executeMethod = "historicalWrite";
                 var source = script.RunAsync(scriptGrobal).Result;
+                historicalOutputs = scriptGrobal.historicalOutputs;
                 // Same -1 rule as Read. The script must return an int.
                 return (int)source.ReturnValue != -1 ? source.ReturnValue : null;
             }
@@ -257,13 +262,13 @@ namespace LibUtilities
                     executionsOption.Append("else if (executeMethod == \"historicalDelete\")\r\n{\r\nreturn Script.HistoricalDelete(historicalInput, maxLimit);\r\n}\r\n");
                 }
 
-                // The generated code is appended straight after the user source. That source must
-                // end cleanly, with no open block or unfinished statement.
+                // The generated code is appended on a new line after the user source. That source
+                // must end cleanly, with no open block or unfinished statement.
                 executionsOption.Append("else\r\n{\r\nthrow new System.ArgumentException(\"executeMethod異常\");\r\n}");
 
 
                 //コンパイルしてスクリプト保存
-                this.script = CSharpScript.Create(script + executionsOption, scriptOption, typeof(ScriptGlobals));
+                this.script = CSharpScript.Create(script + "\r\n" + executionsOption, scriptOption, typeof(ScriptGlobals));
                 //スクリプト情報に書き込む
                 scriptGrobal.executeMethod = "init";
                 // Running init executes all top-level code in the user file once at construction.
@@ -303,22 +308,22 @@ namespace LibUtilities
         /// </summary>
         public void Debug(string format, params object[] args)
         {
-            Console.WriteLine(format, args);
+            Console.WriteLine(args?.Length > 0 ? string.Format(format, args) : format);
         }
 
         public void Error(string format, params object[] args)
         {
-            Console.WriteLine(format, args);
+            Console.WriteLine(args?.Length > 0 ? string.Format(format, args) : format);
         }
 
         public void Info(string format, params object[] args)
         {
-            Console.WriteLine(format, args);
+            Console.WriteLine(args?.Length > 0 ? string.Format(format, args) : format);
         }
 
         public void Warning(string format, params object[] args)
         {
-            Console.WriteLine(format, args);
+            Console.WriteLine(args?.Length > 0 ? string.Format(format, args) : format);
         }
     }
 }

@@ -127,6 +127,45 @@ public static class Script
             Assert.Contains(logger.Errors, e => e.StartsWith("Read Exception"));
         }
 
+        [Fact]
+        public void ListsThatTheScriptReplacesReachTheCaller()
+        {
+            var script = Compile(@"
+public static class Script
+{
+    public static void Init() { }
+    public static object Read(List<Input> inputs, ref List<Output> outputs)
+    {
+        outputs = new List<Output> { new Output { Value = ""new"" } };
+        return 0;
+    }
+    public static object Execute(LibUtilities.MethodInfo methodInfo, List<Arguments> inputArguments, ref List<Arguments> outputArguments)
+    {
+        outputArguments = new List<Arguments> { new Arguments { Value = ""new"" } };
+        return 0;
+    }
+}", MethodType.Read | MethodType.Execute);
+            var outputs = new List<Output>();
+            var outArguments = new List<Arguments>();
+
+            script.Read(new List<Input>(), ref outputs);
+            script.Execute(new MethodInfo(), new List<Arguments>(), ref outArguments);
+
+            Assert.Equal("new", Assert.Single(outputs).Value);
+            Assert.Equal("new", Assert.Single(outArguments).Value);
+        }
+
+        [Fact]
+        public void DefaultLoggerWritesAnErrorHoldingBraces()
+        {
+            File.WriteAllText(path, Source.Replace("calls = 100;", "throw new Exception(\"{calls}\");"));
+            var outputs = new List<Output>();
+
+            var script = new CSScript(path);
+
+            Assert.Equal(1, script.Read(new List<Input> { new Input() }, ref outputs));
+        }
+
         private class RecordingLogger : IScriptLogger
         {
             public List<string> Errors { get; } = new List<string>();
