@@ -40,7 +40,7 @@ namespace LibUtilities.Example
             // WildCard
             Console.WriteLine("WildCard: {0}", WildCard.Replace("data_2024-01.csv", "data_*.csv", "archive.csv"));
 
-            // HardwareMonitor: the first reading is taken by the first call.
+            // HardwareMonitor: each call reads the sensors anew.
             var monitor = HardwareMonitor.Instance;
             var loads = monitor.CpuLoads;
             Thread.Sleep(500);

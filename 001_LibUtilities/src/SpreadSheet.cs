@@ -263,9 +263,7 @@ namespace LibUtilities
         }
 
         /// <summary>
-        /// Readings come from the previous Update, because Update runs after values are copied. The
-        /// first call therefore returns an empty or stale set, and each call reports the state
-        /// captured by the call before it.
+        /// Each call updates the CPU's sensors, then copies their values.
         /// </summary>
         private Dictionary<string, float> GetCpuLoads()
         {
@@ -278,6 +276,7 @@ namespace LibUtilities
                 if (cpu == null)
                     return new Dictionary<string, float>();
 
+                cpu.Update();
                 var dict = new Dictionary<string, float>();
                 foreach (var sensor in cpu.Sensors.Where(s => s.SensorType == LibreHardwareMonitor.Hardware.SensorType.Load))
                 {
@@ -290,7 +289,6 @@ namespace LibUtilities
                     }
                 }
 
-                cpu.Update();
                 return dict;
             }
             catch (Exception ex)
@@ -311,6 +309,7 @@ namespace LibUtilities
                 if (cpu == null)
                     return new Dictionary<string, float>();
 
+                cpu.Update();
                 var dict = new Dictionary<string, float>();
                 foreach (var sensor in cpu.Sensors.Where(s => s.SensorType == LibreHardwareMonitor.Hardware.SensorType.Temperature))
                 {
@@ -321,7 +320,6 @@ namespace LibUtilities
                     }
                 }
 
-                cpu.Update();
                 return dict;
             }
             catch (Exception ex)
@@ -361,8 +359,15 @@ namespace LibUtilities
                 return System.Text.RegularExpressions.Regex.Escape(c);
             });
             var regex = new System.Text.RegularExpressions.Regex(escapePattern);
-            // $ sequences in replace are still read as regex substitution tokens.
-            return regex.Replace(target, replace);
+            // $ sequences in replace are still read as regex substitution tokens. An empty match
+            // where the previous match ended, as .* gives at the end of the text, is not replaced.
+            int end = -1;
+            return regex.Replace(target, m =>
+            {
+                var skip = m.Length == 0 && m.Index == end;
+                end = m.Index + m.Length;
+                return skip ? string.Empty : m.Result(replace);
+            });
         }
     }
 }

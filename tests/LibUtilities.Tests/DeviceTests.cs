@@ -1,6 +1,4 @@
 using System;
-using System.Linq;
-using System.Threading;
 using LibUtilities;
 using Xunit;
 
@@ -15,9 +13,6 @@ namespace LibUtilities.Tests
 
             Assert.True(monitor.IsAvailable);
             Assert.False(string.IsNullOrWhiteSpace(monitor.CpuName));
-            // The first call only triggers the first reading.
-            monitor.CpuLoads.ToList();
-            Thread.Sleep(100);
             var loads = monitor.CpuLoads;
             Assert.Contains("CPU Total", loads.Keys);
             Assert.All(loads.Values, v => Assert.InRange(v, 0f, 100f));
