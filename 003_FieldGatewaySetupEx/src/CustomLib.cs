@@ -48,6 +48,7 @@ namespace FieldGatewaySetupEx
             // Waits so the setup script finishes before the driver install; its exit code is not
             // checked.
             p.WaitForExit();
+            p.Dispose();
 
             // テスト用フラグファイルの存在チェック
             string skipFlagPath = System.IO.Path.Combine(dir, "A12B7ED2-F602-41AC-A719-FA227843F87F.skip.sqlite.magic");
@@ -59,6 +60,7 @@ namespace FieldGatewaySetupEx
                 if(sqli_check == "1") {
                     p = Process.Start(dir + "sqliteodbc_w64.exe");
                     p.WaitForExit();
+                    p.Dispose();
                     // SQLite3 ODBC Driver の接続テスト
                     string testOdbcScript = System.IO.Path.Combine(dir, "TestSqliteOdbcConnection.ps1");
                     string powerShellPath = @"C:\Windows\sysnative\WindowsPowerShell\v1.0\powershell.exe";
@@ -69,7 +71,7 @@ namespace FieldGatewaySetupEx
                     }
                     ProcessStartInfo testProcess = new ProcessStartInfo(
                         powerShellPath,
-                        "-ExecutionPolicy Bypass -File \"" + testOdbcScript + "\" -DatabasePath \"" + System.IO.Path.Combine(dir, "test_sqlite.db") + "\" -InstDir \"" + dir + "\"");
+                        "-ExecutionPolicy Bypass -File \"" + testOdbcScript + "\" -DatabasePath \"" + System.IO.Path.Combine(dir, "test_sqlite.db") + "\" -InstDir \"" + (dir.EndsWith("\\") ? dir + "\\" : dir) + "\"");
                     testProcess.WindowStyle = ProcessWindowStyle.Hidden;
                     p = Process.Start(testProcess);
                     p.WaitForExit();
@@ -87,7 +89,7 @@ namespace FieldGatewaySetupEx
             // SQLite3 ODBC Driver のアンインストール
             string dir = Context.Parameters["dir"];
 
-            string uninst_param = "/C \"" + dir + "UnInstall.bat\"";
+            string uninst_param = "/C \"\"" + dir + "UnInstall.bat\"\"";
             ProcessStartInfo uninstProcess = new ProcessStartInfo("C:\\Windows\\sysnative\\cmd.exe", uninst_param);
             uninstProcess.Verb = "RunAs";
             uninstProcess.WindowStyle = ProcessWindowStyle.Hidden;
@@ -105,7 +107,7 @@ namespace FieldGatewaySetupEx
             // SQLite3 ODBC Driver のアンインストール
             string dir = Context.Parameters["dir"];
 
-            string uninst_param = "/C \"" + dir + "UnInstall.bat\"";
+            string uninst_param = "/C \"\"" + dir + "UnInstall.bat\"\"";
             ProcessStartInfo uninstProcess = new ProcessStartInfo("C:\\Windows\\sysnative\\cmd.exe", uninst_param);
             uninstProcess.Verb = "RunAs";
             uninstProcess.WindowStyle = ProcessWindowStyle.Hidden;
