@@ -15,7 +15,7 @@ public class AllowAnonymousHandler : IAuthorizationHandler
     public Task HandleAsync(AuthorizationHandlerContext context)
     {
         var gatewaySetting = dbContext.GatewaySettings.FirstOrDefault(s => s.Id == 1);
-        if ((gatewaySetting == null) || (gatewaySetting.AllowAnonymousLogin == true))
+        if ((gatewaySetting != null) && (gatewaySetting.AllowAnonymousLogin == true))
         {
             foreach (var requirement in context.PendingRequirements.ToList())
             {

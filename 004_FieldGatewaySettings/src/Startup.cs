@@ -24,6 +24,8 @@ public class Startup
         services.AddDefaultIdentity<IdentityUser>()
             .AddRoles<IdentityRole>()
             .AddEntityFrameworkStores<ApplicationDbContext>();
+        // サインインのCookieは他のサイトからのリクエストには付けない(設定を変えるGETハンドラーのクロスサイト要求対策)
+        services.ConfigureApplicationCookie(options => options.Cookie.SameSite = SameSiteMode.Strict);
         services.AddScoped<IAuthorizationHandler, AllowAnonymousHandler>();
         services.Configure<AppConfiguration>(Configuration.GetSection(nameof(AppConfiguration)));
         services.AddHttpClient();

@@ -31,6 +31,9 @@ public class ConsoleTests : IDisposable
     public async Task AnonymousAccessOnlyWhileAllowedThenTheAdministratorSignsIn()
     {
         var client = console.Browser();
+        // Until Index has made this PC's gateway setting, there is no anonymous access.
+        Assert.Equal(HttpStatusCode.Redirect, (await client.GetAsync("/PlcSettings")).StatusCode);
+        console.Start();
         Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/")).StatusCode);
 
         console.Change(db => db.GatewaySettings.Single(g => g.Id == 1).AllowAnonymousLogin = false);
@@ -39,15 +42,19 @@ public class ConsoleTests : IDisposable
         Assert.Equal(HttpStatusCode.Redirect, refused.StatusCode);
         Assert.StartsWith("/Identity/Account/Login", refused.Headers.Location!.PathAndQuery);
 
-        await SettingsConsole.SignIn(client, "admin@localhost", "FieldGateway#1");
+        var signedIn = await SettingsConsole.SignIn(client, "admin@localhost", "FieldGateway#1");
+        Assert.Contains(signedIn.Headers.GetValues("Set-Cookie"), c => c.StartsWith(".AspNetCore.Identity.Application=") && c.Contains("samesite=strict"));
         Assert.Equal(HttpStatusCode.OK, (await client.GetAsync("/")).StatusCode);
+
+        await client.GetAsync("/?handler=Remove&id=1");
+        Assert.Equal(HttpStatusCode.Redirect, (await console.Browser().GetAsync("/PlcSettings")).StatusCode);
     }
 
     [Fact]
     public async Task IndexAddsAPeerThroughItsApiListsItsStatusAndRemovesIt()
     {
         var client = console.Browser();
-        await client.GetAsync("/");
+        console.Start();
 
         var added = await client.GetAsync("/?handler=Add&host=peer:8180");
         Assert.Equal(HttpStatusCode.Redirect, added.StatusCode);
@@ -67,7 +74,7 @@ public class ConsoleTests : IDisposable
     public async Task HostsCsvImportAddsEachHostAndExportListsThePeers()
     {
         var client = console.Browser();
-        await client.GetAsync("/");
+        console.Start();
 
         var notAList = SettingsConsole.File("ImportCsvFile", "hosts.csv", "Host\npeerA\n");
         await SettingsConsole.PostForm(client, "/", "/?handler=ImportCsv", notAList);
@@ -86,7 +93,7 @@ public class ConsoleTests : IDisposable
     {
         var client = console.Browser();
         Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/api/Gateway")).StatusCode);
-        await client.GetAsync("/");
+        console.Start();
 
         var setting = JObject.Parse(await client.GetStringAsync("/api/Gateway"));
         Assert.Equal(1, (int)setting["id"]!);
@@ -102,7 +109,7 @@ public class ConsoleTests : IDisposable
     {
         var path = console.Paths.LicensePath;
         var client = console.Browser();
-        await client.GetAsync("/");
+        console.Start();
         File.WriteAllText(path, "any content at all");
 
         var license = new License();

@@ -10,6 +10,7 @@ public class ConvertSettingsTests : IDisposable
 
     public ConvertSettingsTests()
     {
+        console.Start();
         client = console.Browser();
     }
 

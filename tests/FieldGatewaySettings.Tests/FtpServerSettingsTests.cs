@@ -27,6 +27,7 @@ public class FtpServerSettingsTests : IDisposable
             Path.Combine(repository.FullName, "stubs", "PowerShell", "powershell.sh"));
         Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
         Environment.SetEnvironmentVariable("POWERSHELL_HOST_DIR", host);
+        console.Start();
         client = console.Browser();
     }
 

@@ -36,7 +36,7 @@ public class GatewayControlTests : IDisposable
         // The stand-in inherits the console's database and request folder, as start.sh exports them.
         Environment.SetEnvironmentVariable("ConnectionStrings__DefaultConnection", "Data Source=" + Path.Combine(console.Root, "settings.db"));
         Environment.SetEnvironmentVariable("AppConfiguration__RequestDirectory", console.Paths.RequestDirectory);
-        console.CreateClient().GetAsync("/").Wait();
+        console.Start();
         console.Change(db => db.GatewaySettings.Single(g => g.Id == 1).Port = Port);
         queue = console.Services.GetRequiredService<IGatewayTaskQueue>();
     }

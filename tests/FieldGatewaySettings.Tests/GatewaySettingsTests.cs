@@ -14,9 +14,9 @@ public class GatewaySettingsTests : IDisposable
 
     public GatewaySettingsTests()
     {
-        client = console.Browser();
         // Index makes this PC's gateway setting, which the page reads.
-        client.GetAsync("/").GetAwaiter().GetResult();
+        console.Start();
+        client = console.Browser();
     }
 
     public void Dispose()

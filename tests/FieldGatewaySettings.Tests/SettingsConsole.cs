@@ -85,11 +85,23 @@ public class SettingsConsole : WebApplicationFactory<Program>
         return new MultipartFormDataContent { { new StringContent(text), field, fileName } };
     }
 
-    public static async Task SignIn(HttpClient client, string user, string password)
+    public static async Task<HttpResponseMessage> SignIn(HttpClient client, string user, string password)
     {
         var response = await PostForm(client, "/Identity/Account/Login", "/Identity/Account/Login",
             new FormUrlEncodedContent(new Dictionary<string, string> { ["Input.Email"] = user, ["Input.Password"] = password }));
         Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        return response;
+    }
+
+    /// <summary>
+    /// The first start: the administrator signs in and opens Index, which makes this PC's gateway
+    /// setting, and with it anonymous sign-in is allowed.
+    /// </summary>
+    public void Start()
+    {
+        var administrator = Browser();
+        SignIn(administrator, "admin@localhost", "FieldGateway#1").GetAwaiter().GetResult();
+        administrator.GetAsync("/").GetAwaiter().GetResult();
     }
 
     protected override void Dispose(bool disposing)

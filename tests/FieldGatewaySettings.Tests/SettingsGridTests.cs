@@ -14,6 +14,7 @@ public class SettingsGridTests : IDisposable
 
     public SettingsGridTests()
     {
+        console.Start();
         client = console.Browser();
     }
 
@@ -312,7 +313,6 @@ public class SettingsGridTests : IDisposable
     [Fact]
     public async Task SettingsPagesNeedTheAdministratorRoleOnceAnonymousSignInIsOff()
     {
-        await client.GetAsync("/");
         console.Change(db => db.GatewaySettings.Single(g => g.Id == 1).AllowAnonymousLogin = false);
 
         var anonymous = await client.GetAsync("/PlcSettings");

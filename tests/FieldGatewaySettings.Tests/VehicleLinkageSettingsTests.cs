@@ -16,6 +16,7 @@ public class VehicleLinkageSettingsTests : IDisposable
 
     public VehicleLinkageSettingsTests()
     {
+        console.Start();
         client = console.Browser();
     }
 
