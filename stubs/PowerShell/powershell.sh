@@ -30,14 +30,15 @@ dir="${POWERSHELL_HOST_DIR:-${TMPDIR:-/tmp}/powershell-host}"
 users="$dir/ftp-users"
 mkdir -p "$dir" && touch "$users"
 
-ftp_user() { cut -f1 "$users" | grep -qxF -- "$1"; }
+# grep reads all names (no -q), so that cut does not write into a closed pipe.
+ftp_user() { cut -f1 "$users" | grep -xF -- "$1" >/dev/null; }
 
 case "$script" in
   AddFtpUser.ps1)
     if [ -z "${1:-}" ] || [ -z "${2:-}" ]; then
       echo "New-LocalUser: a user name and a password are needed." >&2; exit 1
     fi
-    if cut -d: -f1 /etc/passwd | grep -qxF -- "$1" || ftp_user "$1"; then
+    if cut -d: -f1 /etc/passwd | grep -xF -- "$1" >/dev/null || ftp_user "$1"; then
       echo "New-LocalUser: User $1 already exists." >&2; exit 1
     fi
     printf '%s\t%s\n' "$1" "$2" >> "$users" ;;

@@ -59,8 +59,11 @@ public class FtpServerSettingsTests : IDisposable
         Assert.Contains(@"C:\FtpRoot", WebUtility.HtmlDecode(await client.GetStringAsync("/FtpServerSettings")));
         await Call("Create");
         var users = await Call("Create");
-        Assert.Equal(new[] { "USER3", "PASSWORD3" }, new[] { (string)users[2]["user"]!, (string)users[2]["password"]! });
-        Assert.Equal(new[] { "USER2\tPASSWORD2", "USER3\tPASSWORD3" }, HostUsers());
+        Assert.Equal("USER3", (string)users[2]["user"]!);
+        var passwords = users.Skip(1).Select(u => (string)u["password"]!).ToArray();
+        Assert.DoesNotContain(passwords, p => p.StartsWith("PASSWORD"));
+        Assert.NotEqual(passwords[0], passwords[1]);
+        Assert.Equal(new[] { "USER2\t" + passwords[0], "USER3\t" + passwords[1] }, HostUsers());
 
         await Call("Update&id=2&field=user&newValue=");
         Assert.Contains("ユーザー名を空にすることはできません。", await Messages());
@@ -71,16 +74,36 @@ public class FtpServerSettingsTests : IDisposable
 
         await Call("Update&id=2&field=user&newValue=ftpuser");
         await Call("Update&id=2&field=password&newValue=secret");
-        Assert.Equal(new[] { "USER3\tPASSWORD3", "ftpuser\tsecret" }, HostUsers());
+        Assert.Equal(new[] { "USER3\t" + passwords[1], "ftpuser\tsecret" }, HostUsers());
         Assert.Equal("ftpuser secret", console.Query(db => db.ServerSettings.Where(s => s.Id == 2).Select(s => s.User + " " + s.Password).Single()));
+        await Call("Update&id=2&field=password&newValue=");
+        Assert.Equal(new[] { "USER3\t" + passwords[1], "ftpuser\tsecret" }, HostUsers());
+
+        // A user whose account stays because its removal failed keeps its row.
+        Directory.CreateDirectory(Path.Combine(host, "ftp-users.new"));
+        await Call("Delete&id=2");
+        Assert.Contains("FTPサーバーのユーザーが削除できませんでした。ユーザー名=ftpuser", await Messages());
+        Assert.Equal("ftpuser", console.Query(db => db.ServerSettings.Single(s => s.Id == 2).User));
+        Directory.Delete(Path.Combine(host, "ftp-users.new"));
 
         await Call("Delete&id=1");
         Assert.Contains("削除できません。", await Messages());
         await Call("Delete&id=2");
-        Assert.Equal(new[] { "USER3\tPASSWORD3" }, HostUsers());
+        Assert.Equal(new[] { "USER3\t" + passwords[1] }, HostUsers());
         await Call("Create");
         await Call("DeleteAll");
         Assert.Equal(new int?[] { 1 }, console.Query(db => db.ServerSettings.Select(s => s.Id).ToArray()));
+    }
+
+    [Fact]
+    public async Task AUserIsRenamedOnAHostWithMoreUsersThanAPipeHolds()
+    {
+        await Call("Create");
+        File.AppendAllLines(Path.Combine(host, "ftp-users"), Enumerable.Range(0, 10000).Select(i => "hostuser" + i + "\tx"));
+
+        await Call("Update&id=2&field=user&newValue=ftpuser").WaitAsync(TimeSpan.FromSeconds(20));
+
+        Assert.Equal("ftpuser", console.Query(db => db.ServerSettings.Single(s => s.Id == 2).User));
     }
 
     [Fact]

@@ -105,6 +105,11 @@ namespace FieldGatewaySettings.Pages
             else
             {
                 AddDangerMessage($"FTPサーバーのユーザーが削除できませんでした。ユーザー名={ftpUser.User}, 詳細：{stdout}");
+                // アカウントが残っている間は設定も残す(ユーザー名の無い設定にはアカウントが無いので消す)
+                if (!string.IsNullOrEmpty(ftpUser.User))
+                {
+                    return new JsonResult(DbContext.ServerSettings);
+                }
             }
 
             return base.OnGetDelete(id);
@@ -127,7 +132,7 @@ namespace FieldGatewaySettings.Pages
             // ユーザー名でユーザー作成
             var ftpUser = DbContext.ServerSettings.OrderBy(s => s.Id).Last();
             ftpUser.User = "USER" + ftpUser.Id.ToString();
-            ftpUser.Password = "PASSWORD" + ftpUser.Id.ToString();
+            ftpUser.Password = Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(12));
             var userCreationRes = RunScript("AddFtpUser.ps1", ftpUser.User + " " + ftpUser.Password, out string stdout);
             if (userCreationRes)
             {
@@ -273,6 +278,11 @@ namespace FieldGatewaySettings.Pages
             }
 
             var ftpUser = DbContext.ServerSettings.FirstOrDefault(s => s.Id == id);
+            if (ftpUser == null)
+            {
+                AddWarningMessage("ユーザー情報が存在しません。");
+                return false;
+            }
 
             // ユーザーの削除
             var delUser = RunScript("RemoveFtpUser.ps1", ftpUser.User, out stdout);
@@ -286,6 +296,8 @@ namespace FieldGatewaySettings.Pages
             var crUser = RunScript("AddFtpUser.ps1", userName + " " + ftpUser.Password, out stdout);
             if (!crUser)
             {
+                // 元のユーザーを作り直す
+                RunScript("AddFtpUser.ps1", ftpUser.User + " " + ftpUser.Password, out _);
                 AddDangerMessage($"FTPサーバーのユーザー再作成に失敗しました。詳細：{stdout}");
                 return false;
             }
@@ -318,6 +330,8 @@ namespace FieldGatewaySettings.Pages
             var crUser = RunScript("AddFtpUser.ps1", ftpUser.User + " " + newPassword, out stdout);
             if (!crUser)
             {
+                // 元のパスワードでユーザーを作り直す
+                RunScript("AddFtpUser.ps1", ftpUser.User + " " + ftpUser.Password, out _);
                 AddDangerMessage($"FTPサーバーのユーザー再作成に失敗しました。詳細：{stdout}");
                 return false;
             }

@@ -21,15 +21,16 @@ namespace FieldGatewaySettings.Scripts
                 CreateNoWindow = true,
                 Verb = "RunAs"
             };
-            var process = new Process() { StartInfo = psi };
+            using var process = new Process() { StartInfo = psi };
 
             var isStarted = process.Start();
-            process.WaitForExit();
 
+            // 出力を読みながら終了を待つ(パイプが一杯になるとスクリプトが止まるため)
+            var standardError = process.StandardError.ReadToEndAsync();
             var standardOutput = process.StandardOutput;
             var stdout = standardOutput.ReadToEnd();
-            var standardError = process.StandardError;
-            var stderr = standardError.ReadToEnd();
+            process.WaitForExit();
+            var stderr = standardError.Result;
 
             output = stdout + stderr;
             if (String.IsNullOrEmpty(stderr))
