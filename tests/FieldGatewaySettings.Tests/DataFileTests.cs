@@ -53,6 +53,21 @@ public class DataFileTests : IDisposable
     }
 
     [Fact]
+    public async Task AFileThatStaysUnreadableOrUnwritableIsReportedToTheCaller()
+    {
+        var malformed = Path.Combine(folder, "malformed.json");
+        File.WriteAllText(malformed, "{ \"DllPath\": ");
+
+        var load = Task.Run(() => new Settings().Load(malformed)).WaitAsync(TimeSpan.FromSeconds(20));
+        var save = Task.Run(() => new Settings().Save(folder)).WaitAsync(TimeSpan.FromSeconds(20));
+        var saveTable = Task.Run(() => new DataTable().Save(Path.Combine(folder, "missing", "datatable.json"))).WaitAsync(TimeSpan.FromSeconds(20));
+
+        await Assert.ThrowsAnyAsync<Newtonsoft.Json.JsonException>(() => load);
+        await Assert.ThrowsAsync<UnauthorizedAccessException>(() => save);
+        await Assert.ThrowsAsync<DirectoryNotFoundException>(() => saveTable);
+    }
+
+    [Fact]
     public void EventLogWriterThrottlesWarningsAndErrorsByEventId()
     {
         var written = new List<(EventLogEntryType, int, string)>();

@@ -32,12 +32,13 @@ namespace FieldGatewaySettings.Data.Json
         }
 
         /// <summary>
-        /// Retries every 500 ms until the write succeeds, with no limit, so a file that stays
-        /// locked or a path that can never be written blocks the caller forever.
+        /// Retries every 500 ms, ten times at most, until the write succeeds; the last failure, such
+        /// as a file that stays locked or a path that can never be written, is thrown to the caller.
         /// </summary>
         public void Save(string path)
         {
             bool success = false;
+            var attempts = 0;
             while (success == false)
             {
                 try
@@ -56,7 +57,7 @@ namespace FieldGatewaySettings.Data.Json
                         writer.Flush();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (++attempts < 10)
                 {
                     Console.WriteLine("ファイルの書き込みに失敗しました。リトライします...");
                     Console.WriteLine("Error Write Datatable. Message={0}, StackTrace={1}", ex.Message, ex.StackTrace);

@@ -41,9 +41,10 @@ namespace FieldGatewaySettings.Data.Json
             }
 
             Settings instance;
+            var attempts = 0;
 
-            // Retries every 500 ms until the read and parse succeed, with no limit, so a malformed
-            // file blocks the caller forever, just like a locked one.
+            // Retries every 500 ms, ten times at most, until the read and parse succeed; the last
+            // failure, such as a malformed or locked file, is thrown to the caller.
             while (true)
             {
                 try
@@ -55,7 +56,7 @@ namespace FieldGatewaySettings.Data.Json
                         break;
                     }
                 }
-                catch (Exception)
+                catch (Exception) when (++attempts < 10)
                 {                   
                     Thread.Sleep(500);
                 }
@@ -90,6 +91,7 @@ namespace FieldGatewaySettings.Data.Json
             }
 
             bool success = false;
+            var attempts = 0;
             while (success == false)
             {
                 try
@@ -100,10 +102,10 @@ namespace FieldGatewaySettings.Data.Json
                         writer.Write(jObject.ToString());
                     }
                 }
-                catch (Exception)
+                catch (Exception) when (++attempts < 10)
                 {
-                    // Retries without limit every 500 ms and logs nothing, so persistent failures
-                    // are silent.
+                    // Retries every 500 ms, ten times at most; the last failure is thrown to the
+                    // caller.
                     Thread.Sleep(500);
                     continue;
                 }
