@@ -101,15 +101,28 @@ public class GatewayControlTests : IDisposable
     }
 
     [Fact]
+    public void AStopWhileTheGatewayIsDownKeepsItDown()
+    {
+        Handled(queue.Start);
+        // The queue takes the next request after a second's pause.
+        Thread.Sleep(1500);
+        var killed = Gateways().Single();
+        killed.Kill();
+        killed.WaitForExit();
+
+        Handled(queue.Stop);
+        Thread.Sleep(1500);
+
+        Assert.Empty(Gateways());
+    }
+
+    [Fact]
     public void ExternalToolsAreLoggedAndRestartedAfterANonZeroExitOnly()
     {
         var exitCode = Path.Combine(console.Root, "exitcode");
         File.WriteAllText(exitCode, "3");
         // The tool ends at once, before anything could read its process name.
-        var file = Path.Combine(console.Root, Tool);
-        File.WriteAllText(file, "#!/bin/sh\necho \"run $$\"\nread code < exitcode\nexit $code\n");
-        File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        console.Change(db => db.ExternalToolSettings.Add(new ExternalToolSetting { FilePath = file }));
+        AddTool("echo \"run $$\"\nread code < exitcode\nexit $code\n");
 
         Handled(queue.Start);
         WaitFor(() => Runs().Distinct().Count() >= 5);
@@ -124,6 +137,31 @@ public class GatewayControlTests : IDisposable
     }
 
     [Fact]
+    public void AStartWhileAToolRunsLeavesItRunningAndLogged()
+    {
+        AddTool("while :; do echo \"run $$\"; sleep 0.2; done\n");
+        Handled(queue.Start);
+        WaitFor(() => Runs().Length > 0);
+
+        Handled(queue.Start);
+        var runs = Runs().Length;
+
+        WaitFor(() => Runs().Length > runs);
+        Assert.Single(Process.GetProcessesByName(Tool));
+        Handled(queue.Stop);
+    }
+
+    [Fact]
+    public void AStartThatFailsStillAnswersItsCaller()
+    {
+        console.Change(db => db.GatewaySettings.Remove(db.GatewaySettings.Single(g => g.Id == 1)));
+
+        Handled(queue.Start);
+
+        Assert.Empty(Gateways());
+    }
+
+    [Fact]
     public async Task TheQueueRefusesNullAndPassesOverItemsThatAreNoRequest()
     {
         await Assert.ThrowsAsync<ArgumentNullException>(() => queue.EnqueueAsync(null!).AsTask());
@@ -132,6 +170,17 @@ public class GatewayControlTests : IDisposable
         Handled(queue.Start);
 
         Assert.Single(Gateways());
+    }
+
+    /// <summary>
+    /// Makes a shell script the external tool that the Gateway settings name.
+    /// </summary>
+    private void AddTool(string script)
+    {
+        var file = Path.Combine(console.Root, Tool);
+        File.WriteAllText(file, "#!/bin/sh\n" + script);
+        File.SetUnixFileMode(file, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+        console.Change(db => db.ExternalToolSettings.Add(new ExternalToolSetting { FilePath = file }));
     }
 
     /// <summary>

@@ -99,24 +99,30 @@ public class GatewayControlService : BackgroundService
                 // pass.
                 lock (@lock)
                 {
-                    switch (gatewayWorkItem.Request)
+                    try
                     {
-                        case "StartRequest":
-                            // Tools start before the gateway and stop after it, so they are
-                            // running for the gateway's whole lifetime.
-                            ExProcessStartWork();
-                            GatewayStartWork();
-                            break;
+                        switch (gatewayWorkItem.Request)
+                        {
+                            case "StartRequest":
+                                // Tools start before the gateway and stop after it, so they are
+                                // running for the gateway's whole lifetime.
+                                ExProcessStartWork();
+                                GatewayStartWork();
+                                break;
 
-                        case "StopRequest":
-                            GatewayStopWork();
-                            ExProcessStopWork();
+                            case "StopRequest":
+                                GatewayStopWork();
+                                ExProcessStopWork();
 
-                            break;
+                                break;
+                        }
                     }
-                    // Releases the caller blocked in GatewayTaskQueue.Start or Stop. If a step
-                    // throws, Done is never set and that caller stays blocked.
-                    gatewayWorkItem.Done.Set();
+                    finally
+                    {
+                        // Releases the caller blocked in GatewayTaskQueue.Start or Stop, also when
+                        // a step throws; the catch below logs the failure.
+                        gatewayWorkItem.Done.Set();
+                    }
                 }
             }
             catch (OperationCanceledException)
@@ -209,11 +215,12 @@ public class GatewayControlService : BackgroundService
         var reqFilename = Path.Combine(configuration.RequestDirectory, "gateway.stop.req");
         var watchdogFilename = Path.Combine(configuration.RequestDirectory, "gateway.watchdog");
         var proc = Process.GetProcessesByName("FieldGateway").FirstOrDefault();
+        // Stopped first, also when the gateway is not running at this moment, so the watchdog
+        // cannot restart the gateway while it is shutting down or after the stop.
+        watchDogTimer.Stop();
+        logger.LogInformation("ウォッチドッグタイマを停止しました。");
         if (proc != null)
         {
-            // Stopped first, so the watchdog cannot restart the gateway while it is shutting down.
-            watchDogTimer.Stop();
-            logger.LogInformation("ウォッチドッグタイマを停止しました。");
             if (!File.Exists(reqFilename))
             {
                 using (File.Create(reqFilename)) { logger.LogInformation("FieldGatewayに停止要求を発行しました。"); };
@@ -404,6 +411,14 @@ public class GatewayControlService : BackgroundService
                     continue;
                 }
 
+                // A tool that this service already runs, as when a start finds the gateway running,
+                // is left as it is rather than started a second time.
+                if (exProcess.Any(p => p.StartInfo.FileName == extoolsetting.FilePath))
+                {
+                    logger.LogInformation("外部プロセスは起動中です。ファイルパス：" + extoolsetting.FilePath);
+                    continue;
+                }
+
                 var proc = new Process();
                 try
                 {
@@ -440,14 +455,13 @@ public class GatewayControlService : BackgroundService
                         logger.LogInformation("ログの最大保存容量は10MB以上です。10MBに変更します。");
                         maxsize = 10;
                     }
-                    // Example: LogSize 25 gives 25/10 + 25%10 = 2 + 5 = 7 archive files; LogSize
-                    // 10 gives 1. The result is not monotonic: 19 gives 10, while 20 gives 2.
-                    var archive = maxsize / 10 + maxsize % 10;
+                    // One archive file for each started 10 MB: LogSize 25 gives 3, LogSize 10 gives 1.
+                    var archive = (maxsize + 9) / 10;
                     ((FileTarget)exLogger.Factory.Configuration.AllTargets.First(t => t.GetType() == typeof(FileTarget) && t.Name.Contains("ExternalProcessLog"))).MaxArchiveFiles = (int)archive;
                     logger.LogInformation(processName + "のアーカイブファイル数：" + archive.ToString());
-                    // Add throws on a duplicate name, for example two settings with the same
-                    // executable name. The catch then removes the first tool's logger as well.
-                    exLoggers.Add(processName, exLogger);
+                    // Set rather than added: a tool whose restart failed has left its logger, and
+                    // tools of one file name write to one log.
+                    exLoggers[processName] = exLogger;
                     // Started last, so the catch can undo the list and logger entries if anything
                     // before this throws.
                     proc.Start();
@@ -523,6 +537,10 @@ public class GatewayControlService : BackgroundService
 
         }
         exProcess.Clear();
+        foreach (var exLogger in exLoggers.Values)
+        {
+            exLogger.Factory.Dispose();
+        }
         exLoggers.Clear();
     }
 
@@ -608,10 +626,10 @@ public class GatewayControlService : BackgroundService
             proc.EnableRaisingEvents = true;
             proc.StartInfo.Verb = "RunAs";
 
-            exProcess.Add(proc);
-            // If Start throws here, the new entry is already in exProcess. The next tick's
-            // HasExited then throws, and the error is caught by the 8003 handler.
+            // Added only once started: if Start throws, the error is caught by the 8003 handler and
+            // the tool is no longer watched, while the others still are.
             proc.Start();
+            exProcess.Add(proc);
             logger.LogInformation("外部プロセスを再起動しました。名前：" + ToolName(proc));
             proc.BeginOutputReadLine();
             proc.BeginErrorReadLine();
