@@ -30,7 +30,7 @@ public class ConvertSettingsTests : IDisposable
     }
 
     [Fact]
-    public async Task AnIdentifierTakenByAPresetAValueConvertOrADecimalPointRowIsRefused()
+    public async Task AnIdentifierTakenByAPresetOrAnyConversionRowIsRefused()
     {
         Assert.Contains("id=\"Arithmetic\"", await client.GetStringAsync("/ConvertSettings"));
         foreach (var table in new[] { "Preset", "ValueConvert", "MoveDecimalPoint", "Bitwise", "Arithmetic" })
@@ -41,6 +41,7 @@ public class ConvertSettingsTests : IDisposable
         var valueConvert = (int)(await Call("CreateValueConvert"))[0]["id"]!;
         var decimalPoint = (int)(await Call("CreateMoveDecimalPoint"))[0]["id"]!;
         var bitwise = (int)(await Call("CreateBitwise"))[0]["id"]!;
+        var arithmetic = (int)(await Call("CreateArithmetic"))[0]["id"]!;
         Assert.Contains("識別子：1000", await Messages("ValueConvert"));
 
         await Call($"UpdateMoveDecimalPoint&id={decimalPoint}&field=identifier&newValue=1000");
@@ -48,12 +49,14 @@ public class ConvertSettingsTests : IDisposable
         await Call($"Update&id={preset}&field=identifier&newValue=1000");
         await Call($"UpdateBitwise&id={bitwise}&field=identifier&newValue=1");
         await Call($"UpdateBitwise&id={bitwise}&field=identifier&newValue=7");
+        await Call($"UpdateArithmetic&id={arithmetic}&field=identifier&newValue=7");
         await Call($"UpdateValueConvert&id={valueConvert}&field=identifier&newValue=7");
 
         Assert.Equal(1, console.Query(db => db.MoveDecimalPointSettings.Single().Identifier));
         Assert.Equal(1, console.Query(db => db.ConvertSettings.Single().Identifier));
         Assert.Equal(7, console.Query(db => db.BitwiseSettings.Single().Identifier));
-        Assert.Equal(7, console.Query(db => db.ValueConvertSettings.Single().Identifier));
+        Assert.Equal(1, console.Query(db => db.ArithmeticSettings.Single().Identifier));
+        Assert.Equal(1000, console.Query(db => db.ValueConvertSettings.Single().Identifier));
     }
 
     [Fact]

@@ -105,7 +105,7 @@ public class SettingsGridTests : IDisposable
                 new CsvSetting { Identifier = 3, Pattern = "*.txt" });
             db.AllocationSettings.AddRange(
                 new AllocationSetting { Identifier = 1, BrowsePath = "", DataSource = "MODBUS.9" },
-                new AllocationSetting { Identifier = 2, DataSource = "PLC-MC.1", TriggerSource = "PLC-MC.1", ConvertSource = "CONVERT.2", Duration = 100, HistoryDataSource = "CUSTOM.3" },
+                new AllocationSetting { Identifier = 2, DataSource = "PLC-MC.1", TriggerSource = "PLC-MC.1", ConvertSource = "CONVERT.2", Duration = 101, HistoryDataSource = "CUSTOM.3" },
                 new AllocationSetting { Identifier = 3, DataSource = "MODBUS.9", TriggerSource = "CSV.1", ConvertSource = "CONVERT.9", Duration = 99, HistoryDataSource = "" },
                 new AllocationSetting { Identifier = 4, DataSource = "CSV.1", Duration = 500 },
                 new AllocationSetting { Identifier = 5, DataSource = "CSV.2", Duration = 1000 },
@@ -276,7 +276,8 @@ public class SettingsGridTests : IDisposable
             db.SpreadSheetSettings.AddRange(
                 new SpreadSheetSetting { Identifier = 1, TargetDirectory = @"C:\in\", BackupDirectory = @"C:\bak\", SheetName = "" },
                 new SpreadSheetSetting { Identifier = 2, TargetDirectory = @"C:\in\", BackupDirectory = @"C:\bak\", Cell = "A1:B1" },
-                new SpreadSheetSetting { Identifier = 3, TargetDirectory = @"C:\in\", BackupDirectory = @"C:\bak\", Cell = "B2:B20" });
+                new SpreadSheetSetting { Identifier = 3, TargetDirectory = @"C:\in\", BackupDirectory = @"C:\bak\", Cell = "B2:B20" },
+                new SpreadSheetSetting { Identifier = 4, TargetDirectory = @"C:\in\", BackupDirectory = @"C:\bak\", Cell = "B2:" });
             db.MethodSettings.AddRange(
                 new MethodSetting { Identifier = 1, FilePath = "" },
                 new MethodSetting { Identifier = 2, BrowsePath = "Types/Method", FilePath = "method.csx" },
@@ -285,7 +286,8 @@ public class SettingsGridTests : IDisposable
             db.UaEventSettings.AddRange(
                 new UaEventSetting { Identifier = 1, BrowsePath = "Types/Alarm", Parent = "", DataSource = "MODBUS.3", TriggerSource = "PLC-MC.1" },
                 new UaEventSetting { Identifier = 2, BrowsePath = "Types/EventTypes/Alarm", TriggerSource = "Objects/t", TriggerValue = "1" },
-                new UaEventSetting { Identifier = 3, BrowsePath = "Types/EventTypes/Alarm", DataSource = "Objects/d", TriggerSource = "Objects/t", TriggerValue = "1" });
+                new UaEventSetting { Identifier = 3, BrowsePath = "Types/EventTypes/Alarm", DataSource = "Objects/d", TriggerSource = "Objects/t", TriggerValue = "1" },
+                new UaEventSetting { Identifier = 4, BrowsePath = null, DataSource = "Objects/d", TriggerSource = null, TriggerValue = "1" });
             db.ModbusSettings.Add(new ModbusSetting { Identifier = 3 });
             db.OpcUaSettings.Add(new OpcUaSetting { Identifier = 4 });
         });
@@ -294,6 +296,7 @@ public class SettingsGridTests : IDisposable
         Assert.Equal(new[] { "シート名を空にすることはできません" }, For(messages, 1));
         Assert.Equal(new[] { "複数列にまたがって範囲指定をすることはできません" }, For(messages, 2));
         Assert.Empty(For(messages, 3));
+        Assert.Equal(new[] { "複数列にまたがって範囲指定をすることはできません" }, For(messages, 4));
 
         messages = await Messages("/MethodSettings");
         Assert.Equal(new[] { "スクリプトファイルパスを空にすることはできません" }, For(messages, 1));
@@ -306,6 +309,8 @@ public class SettingsGridTests : IDisposable
             "データソースは\"Objects/\"で開始する必要があります", "トリガーソースは\"Objects/\"で開始する必要があります" }, For(messages, 1));
         Assert.Equal(new[] { "データソースを指定しない場合、固定値に値を設定してください" }, For(messages, 2));
         Assert.Empty(For(messages, 3));
+        Assert.Equal(new[] { "ブラウズパスを空にすることはできません", "ブラウズパスは\"Types/EventTypes/\"で開始する必要があります",
+            "トリガーソースは\"Objects/\"で開始する必要があります" }, For(messages, 4));
         Assert.Equal(new[] { "MODBUS.3", "OPCUA.4" }, await List("/UaEventSettings", "TriggerSource"));
         Assert.Equal(new[] { "MODBUS.3", "OPCUA.4" }, await List("/UaEventSettings", "DataSource"));
     }

@@ -79,9 +79,7 @@ namespace FieldGatewaySettings.Pages
                     AddDangerMessage("指定されたデータ変換プリセットが存在しません。設定値を確認してください。識別子：" + item.Identifier.ToString());
                     hasError = true;
                 }
-                // The check rejects only values below 100, so exactly 100 passes even though the
-                // message text says 100 and below are not allowed.
-                if (item.Duration < 100)
+                if (item.Duration <= 100)
                 {
                     AddDangerMessage("監視周期に100ms以下の値は指定できません。識別子：" + item.Identifier.ToString());
                     hasError = true;

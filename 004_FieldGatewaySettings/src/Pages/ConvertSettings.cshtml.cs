@@ -463,11 +463,13 @@ namespace FieldGatewaySettings.Pages
     {
       if (field == "identifier")
       {
-        // The list of taken identifiers covers presets, value-convert rows and decimal-point rows.
-        // Bitwise and arithmetic identifiers are not in it.
+        // The list of taken identifiers covers presets and the rows of all four conversion tables,
+        // which a preset's filters name by identifier.
         var identifilers = new List<int>(Settings.Select(s => s.Identifier).ToList());
         identifilers.AddRange(valueConvertGrid.Settings.Select(s => s.Identifier).ToList());
         identifilers.AddRange(moveDecimalPointGrid.Settings.Select(s => s.Identifier).ToList());
+        identifilers.AddRange(bitwiseGrid.Settings.Select(s => s.Identifier).ToList());
+        identifilers.AddRange(arithmeticGrid.Settings.Select(s => s.Identifier).ToList());
 
         // A value that does not parse as an int is treated as a duplicate, so a blank or
         // non-numeric identifier is rejected too.

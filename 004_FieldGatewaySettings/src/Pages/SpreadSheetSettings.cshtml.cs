@@ -106,9 +106,10 @@ namespace FieldGatewaySettings.Pages
                     {
                         // Only the first character on each side of ':' is compared, so "A1:A10"
                         // passes and "A1:B1" fails; ranges with columns of two letters are judged
-                        // by their first letter alone.
-                        var from = target.Cell.Split(':')[0].ToCharArray()[0];
-                        var to = target.Cell.Split(":")[1].ToCharArray()[0];
+                        // by their first letter alone. An empty side, as in "B2:", counts as another
+                        // column.
+                        var from = target.Cell.Split(':')[0].ToCharArray().FirstOrDefault();
+                        var to = target.Cell.Split(":")[1].ToCharArray().FirstOrDefault();
                         if (from != to)
                         {
                             AddDangerMessage("複数列にまたがって範囲指定をすることはできません。識別子：" + target.Identifier.ToString());

@@ -120,10 +120,9 @@ public class UaEventSettingsModel : SettingsModel<UaEventSettingsModel, UaEventS
                 AddDangerMessage("トリガー値を空にすることはできません。識別子：" + app.Identifier.ToString());
                 error = true;
             }
-            // A null BrowsePath is reported by the check above but still reaches .Length here and
-            // throws. Seventeen is the length of "Types/EventTypes/", so shorter paths fail before
-            // Substring can go out of range.
-            if (app.BrowsePath.Length < 17 || !app.BrowsePath.Substring(0, 17).Equals("Types/EventTypes/"))
+            // A null BrowsePath is reported here as well, as an empty one is. Seventeen is the length
+            // of "Types/EventTypes/", so shorter paths fail before Substring can go out of range.
+            if (app.BrowsePath == null || app.BrowsePath.Length < 17 || !app.BrowsePath.Substring(0, 17).Equals("Types/EventTypes/"))
             {
                 AddDangerMessage("ブラウズパスは\"Types/EventTypes/\"で開始する必要があります。識別子：" + app.Identifier.ToString());
                 error = true;
@@ -147,15 +146,13 @@ public class UaEventSettingsModel : SettingsModel<UaEventSettingsModel, UaEventS
                     error = true;
                 }
             }
-            // Unlike DataSource, TriggerSource is not null-checked first, so a null value throws
-            // here. Eight is the length of "Objects/".
-            if (app.TriggerSource.Length < 8 || !app.TriggerSource.Substring(0, 8).Equals("Objects/"))
+            // A null TriggerSource is reported as an empty one is. Eight is the length of "Objects/".
+            if (app.TriggerSource == null || app.TriggerSource.Length < 8 || !app.TriggerSource.Substring(0, 8).Equals("Objects/"))
             {
                 AddDangerMessage("トリガーソースは\"Objects/\"で開始する必要があります。識別子：" + app.Identifier.ToString());
                 error = true;
             }
-            // Only negative periods are rejected, so zero passes despite the message text.
-            if (app.Duration < 0)
+            if (app.Duration <= 0)
             {
                 AddDangerMessage("監視周期に0s以下の値は指定できません。識別子：" + app.Identifier.ToString());
                 error = true;
