@@ -18,6 +18,9 @@ namespace FieldGatewaySettings.Pages
         readonly PageModel model;
         readonly string messageKeyPrefix;
 
+        // ダブルクオテーションで囲まれていないカンマ(囲まれた値の中のカンマでは区切らない)
+        const string CsvSeparator = ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)";
+
         [BindProperty]
         public IFormFile ImportCsvFile { get; set; }
 
@@ -190,7 +193,7 @@ namespace FieldGatewaySettings.Pages
                     var newData = (TSetting)Activator.CreateInstance(typeof(TSetting)); // 途中でやめたらデータベースに書かれてしまうので先にインスタンスを作る
                     PropertyInfo[] propertyInfoList = typeof(TSetting).GetProperties(BindingFlags.Public | BindingFlags.Instance);
                     var isAdd = true;
-                    var dataElements = from e in line.Split(',') select Regex.Replace(e, @"^""|""$", string.Empty).Replace(@"""""", @""""); // CSVから値を抜き出して前後の""ダブルクオテーションと""2重ダブルクオテーションを削除
+                    var dataElements = from e in Regex.Split(line, CsvSeparator) select Regex.Replace(e, @"^""|""$", string.Empty).Replace(@"""""", @""""); // CSVから値を抜き出して前後の""ダブルクオテーションと""2重ダブルクオテーションを削除
                     if (dataElements.Count() != headers.Count)
                     {
                         var message = $"項目数が一致しません。ヘッダー項目数={headers.Count}, データ項目数={dataElements.Count()}";
@@ -201,7 +204,7 @@ namespace FieldGatewaySettings.Pages
                     }
                     var existIdList = Settings.AsEnumerable().Where(s => s.GetType() == typeof(TSetting)).Select(s => s.Identifier).ToList(); // DBから全ての識別子を取得
                     var index = 0;
-                    foreach (var csvValue in from e in line.Split(',') select Regex.Replace(e, @"^""|""$", string.Empty).Replace(@"""""", @"""")) // CSVから値を抜き出して前後の""ダブルクオテーションと""2重ダブルクオテーションを削除
+                    foreach (var csvValue in from e in Regex.Split(line, CsvSeparator) select Regex.Replace(e, @"^""|""$", string.Empty).Replace(@"""""", @"""")) // CSVから値を抜き出して前後の""ダブルクオテーションと""2重ダブルクオテーションを削除
                     {
                         var propertyInfo = propertyInfoList.FirstOrDefault(p => p.GetCustomAttribute<DisplayAttribute>().Name == headers[index]);
                         if (propertyInfo != default)
@@ -220,7 +223,6 @@ namespace FieldGatewaySettings.Pages
                                         isError = true;
                                         break;
                                     }
-                                    idList.Add((int)converted);
                                 }
                                 propertyInfo.SetValue(newData, converted);
                             }
@@ -245,6 +247,7 @@ namespace FieldGatewaySettings.Pages
                     if (isAdd)
                     {
                         Settings.Add(newData);
+                        idList.Add(newData.Identifier);
                     }
                 }
                 dbContext.SaveChanges();

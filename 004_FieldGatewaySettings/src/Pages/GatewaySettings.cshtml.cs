@@ -285,11 +285,12 @@ namespace FieldGatewaySettings.Pages
             psInfo.Verb = "RunAs";
 
             Process ps = Process.Start(psInfo);
+            // 出力を読み終えてから終了を待つ(パイプが一杯になるとスクリプトが止まるため)
+            var msg = ps.StandardOutput.ReadToEnd();
             ps.WaitForExit();
 
             TempData["ServerCertificateMessage"] = "証明書を再生成しました。有効期限が変更されていることを確認してください。";
 
-            var msg = ps.StandardOutput.ReadToEnd();
             ps.Close();
 
             Logger.LogInformation(msg);

@@ -95,12 +95,12 @@ namespace FieldGatewaySettings.Pages
         /// <param name="host">ホストアドレス</param>
         public IActionResult OnGetAdd(string host)
         {
-            var message = new HttpRequestMessage(HttpMethod.Get, "http://" + host + "/api/Gateway");
+            using var message = new HttpRequestMessage(HttpMethod.Get, "http://" + host + "/api/Gateway");
             var client = clientFactory.CreateClient();
 
             try
             {
-                var response = client.Send(message);
+                using var response = client.Send(message);
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     var content = response.Content.ReadAsStringAsync().ConfigureAwait(false).GetAwaiter().GetResult();
@@ -266,10 +266,10 @@ namespace FieldGatewaySettings.Pages
             {
                 try
                 {
-                    var message = new HttpRequestMessage(HttpMethod.Get, "http://" + setting.Host + "/api/Gateway/Status");
+                    using var message = new HttpRequestMessage(HttpMethod.Get, "http://" + setting.Host + "/api/Gateway/Status");
                     var client = clientFactory.CreateClient();
 
-                    var response = client.Send(message);
+                    using var response = client.Send(message);
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         var content = response.Content.ReadAsStringAsync().ConfigureAwait(false).GetAwaiter().GetResult();
