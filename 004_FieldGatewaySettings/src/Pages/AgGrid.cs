@@ -204,7 +204,7 @@ namespace FieldGatewaySettings.Pages
                     }
                     var existIdList = Settings.AsEnumerable().Where(s => s.GetType() == typeof(TSetting)).Select(s => s.Identifier).ToList(); // DBから全ての識別子を取得
                     var index = 0;
-                    foreach (var csvValue in from e in Regex.Split(line, CsvSeparator) select Regex.Replace(e, @"^""|""$", string.Empty).Replace(@"""""", @"""")) // CSVから値を抜き出して前後の""ダブルクオテーションと""2重ダブルクオテーションを削除
+                    foreach (var csvValue in dataElements)
                     {
                         var propertyInfo = propertyInfoList.FirstOrDefault(p => p.GetCustomAttribute<DisplayAttribute>().Name == headers[index]);
                         if (propertyInfo != default)
